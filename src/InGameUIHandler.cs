@@ -906,6 +906,19 @@ public class InGameUIHandler : MonoBehaviour
 
 	public void OnTriggerCarEnter (int carNo, GameObject selecVeh)
     {
+		selectedCarNo = carNo;
+		obj_SelectedVehicle = selecVeh;
+		// Start calls this with -1 before any car is entered, and there is no car to show then.
+		if (carNo < 1)
+		{
+			return;
+		}
+		// carNo is 1-based, as in strUnlockedVehicles, _BuyCost and _VideoCount.
+		bool _unlocked = StaticVariables.strUnlockedVehicles [carNo - 1] == '1';
+		obj_Unlocked.SetActive (_unlocked);
+		obj_Locked.SetActive (!_unlocked);
+		txt_BuyVal.text = "" + StaticVariables._BuyCost [carNo - 1];
+		txt_VideoVal.text = "" + (StaticVariables._VideoCount [carNo - 1] - PlayerPrefs.GetInt ("videoSeen_" + carNo));
 	}
 
 	public void OnTriggerCarExit ()
