@@ -81,7 +81,7 @@ public class Scene
 			each.AddComponent<PopUpAnimationHandler> ();
 		}
 		_ui._Player.AddComponent<Animator> ();
-		_ui.obj_PlusButton.transform.parent = ((Component)Create (typeof (ButtonClickAnimation), "obj_PlusButton.parent", "", "")).transform;
+		_ui.obj_PlusButton.transform.parent = ((Component)Create (typeof (ButtonClickAnimation), "obj_PlusButton.parent", "")).transform;
 		mController = _ui;
 	}
 
@@ -112,11 +112,14 @@ public class Scene
 
 	T Add<T> () where T : Component
 	{
-		return (T)Create (typeof (T), typeof (T).Name, "", "");
+		return (T)Create (typeof (T), typeof (T).Name, "");
 	}
 
-	/// <summary>Makes an object with a component of the type, its fields filled and named from fieldPrefix. Art is blank.</summary>
-	UnityEngine.Object Create (Type type, string name, string field, string fieldPrefix)
+	/// <summary>
+	/// Makes an object with a component of the type for a field, its own fields filled. A scene's
+	/// script, with no field, names its objects after their fields alone. Art is blank.
+	/// </summary>
+	UnityEngine.Object Create (Type type, string name, string field)
 	{
 		if (!typeof (Component).IsAssignableFrom (type) && type != typeof (GameObject))
 		{
@@ -136,7 +139,7 @@ public class Scene
 			return _object;
 		}
 		Component _component = type == typeof (Transform) ? _object.transform : _object.AddComponent (type);
-		Fill (_component, fieldPrefix);
+		Fill (_component, field == "" ? "" : name + ".");
 		return _component;
 	}
 
@@ -153,13 +156,13 @@ public class Scene
 			string _name = prefix + each.Name;
 			if (!each.FieldType.IsArray)
 			{
-				each.SetValue (component, Create (_type, _name, each.Name, _name + "."));
+				each.SetValue (component, Create (_type, _name, each.Name));
 				continue;
 			}
 			Array _array = Array.CreateInstance (_type, each.Name.Contains ("Stars") ? 3 : ArrayLength);
 			for (int i = 0; i < _array.Length; i++)
 			{
-				_array.SetValue (Create (_type, _name + "[" + i + "]", each.Name, _name + "[" + i + "]."), i);
+				_array.SetValue (Create (_type, _name + "[" + i + "]", each.Name), i);
 			}
 			each.SetValue (component, _array);
 		}
