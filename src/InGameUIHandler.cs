@@ -1012,8 +1012,12 @@ public class InGameUIHandler : MonoBehaviour
 
 	void OnBuyClick()
     {
-        // selectedCarNo is 1-based against _BuyCost. Its initial value of -1 would give an invalid
-        // index, so a car must be chosen first.
+        // selectedCarNo is 1-based against _BuyCost. It is -1 until a car is entered, and there is
+        // no car to buy then.
+        if (selectedCarNo < 1)
+        {
+            return;
+        }
         if (StaticVariables.iTotalCoins >= StaticVariables._BuyCost[selectedCarNo - 1])
         {
 			StaticVariables.iTotalCoins -= StaticVariables._BuyCost [selectedCarNo - 1];

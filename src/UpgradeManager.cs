@@ -162,6 +162,7 @@ public class UpgradeManager : MonoBehaviour
         mg_Scroll.SetActive(false);
         mg_Levelselect.GetComponent<PageAnimHandler>().Call_TweenOut();
         mg_Upgrade.GetComponent<PageAnimHandler>().Call_TweenIn();
+        mg_Btns.GetComponent<PageAnimHandler>().Call_TweenIn();
         mg_Store.SetActive(false);
     }
 
@@ -183,6 +184,7 @@ public class UpgradeManager : MonoBehaviour
                 mg_Scroll.SetActive(false);
                 mg_Levelselect.GetComponent<PageAnimHandler>().Call_TweenOut();
                 mg_Upgrade.GetComponent<PageAnimHandler>().Call_TweenIn();
+                mg_Btns.GetComponent<PageAnimHandler>().Call_TweenIn();
                 mg_Store.SetActive(false);
                 break;
 
@@ -349,7 +351,7 @@ public class UpgradeManager : MonoBehaviour
     public void DisplayVehicle()
     {
 
-        if (mi_VehicleID < 35)
+        if (mi_VehicleID < 14)
         {
             mg_BtnNext.SetActive(true);
         }

@@ -43,6 +43,9 @@ public class InGameTests : SceneTest
 		Open ("InGame", "iTotalCoins=600");
 		PlayerPrefs.SetInt ("videoSeen_2", 1);
 
+		Run ("OnButtonClick Buy");
+		Assert.Equal (600, StaticVariables.iTotalCoins);
+
 		Run ("OnTriggerCarEnter 2 mg_Cars[1]");
 		Assert.True (UI.obj_Locked.activeSelf);
 		Assert.Equal ("500", UI.txt_BuyVal.text);

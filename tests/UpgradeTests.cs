@@ -107,11 +107,11 @@ public class UpgradeTests : SceneTest
 		Assert.True (Garage.mg_Store.activeSelf);
 		Assert.False (Garage.mg_Upgrade.activeSelf);
 		Run ("hideStore");
-		Assert.True (Garage.mg_Upgrade.activeSelf);
+		Assert.True (Garage.mg_Upgrade.activeSelf && Garage.mg_Btns.activeSelf);
 		Assert.False (Garage.mg_Store.activeSelf);
 
 		Run ("OnBtnClick Btn_Play", "OnBtnClick Btn_LSBack");
-		Assert.True (Garage.mg_Upgrade.activeSelf);
+		Assert.True (Garage.mg_Upgrade.activeSelf && Garage.mg_Btns.activeSelf);
 		Assert.False (Garage.mg_Levelselect.activeSelf);
 
 		Run ("Call_UnlockAllVehiclesPage true", "Call_UnlockAllLevelsPage true", "OnBtnClick Btn_CloseUnlockVehicles", "OnBtnClick Btn_CloseUnlockLevels", "ShowUpHUD false");
