@@ -215,9 +215,7 @@ public class InGameUIHandler : MonoBehaviour
 
 		// Random.Range with int arguments excludes the upper bound, so any texture index is valid.
 		// An empty _textures array would make the index lookup fail.
-		int _newRand = Random.Range (0, _textures.Length);
-
-		_mat.mainTexture = _textures [_newRand];
+		_mat.mainTexture = _textures [Random.Range (0, _textures.Length)];
 	}
 
 	void OnDisable()
@@ -506,17 +504,9 @@ public class InGameUIHandler : MonoBehaviour
 
 	void SetUnlockButtonVisibility()
     {
-        bool _bVideo = false;
-        bool _bShare = false;
-
         // Both strings must match exactly, which means every vehicle is unlocked. Only then are
         // the vehicle-unlock buttons hidden.
         if (StaticVariables.strUnlockedVehicles == StaticVariables.strUnlockedVehiclesRef)
-        {
-            _bShare = _bVideo = true;
-        }
-
-        if (_bVideo && _bShare)
         {
 			btn_UnlockVehicles_VS.SetActive(false);
 			btn_UnlockVehicles_LC.SetActive(false);
@@ -649,11 +639,11 @@ public class InGameUIHandler : MonoBehaviour
 			// level 5 gives 100+100*2=300.
 			if(StaticVariables.iCurrentLevel >= StaticVariables.iUnlockLevels)
 			{
-				levelRewards = 100 + Mathf.CeilToInt (100 * (StaticVariables.iCurrentLevel));
+				levelRewards = 100 + 100 * StaticVariables.iCurrentLevel;
 			}
 			else
 			{
-				levelRewards = 100 + Mathf.CeilToInt (100 * (StaticVariables.iCurrentLevel/2));
+				levelRewards = 100 + 100 * (StaticVariables.iCurrentLevel/2);
 			}
 		}
 
@@ -1134,11 +1124,9 @@ public class InGameUIHandler : MonoBehaviour
 
 	public void DisableAirTime()
 	{
-		iTween aitime = Airtime_val.GetComponent<iTween> ();
-
 		// Removing the iTween component stops the pulse but leaves the label at whatever scale it
 		// had reached.
-		Destroy (aitime);
+		Destroy (Airtime_val.GetComponent<iTween> ());
 	}
 
 	public void UpdateAirTime(float val)
