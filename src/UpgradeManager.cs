@@ -267,7 +267,7 @@ public class UpgradeManager : MonoBehaviour
                 else
                 {
                     Debug.Log("Locked");
-                    AdManager.instance.BuyItem(1, true, mg_BtnPlay.gameObject);
+                    AdManager.instance.BuyItem(1, true, mg_BtnPlay);
 
                 }
                 break;
@@ -404,7 +404,7 @@ public class UpgradeManager : MonoBehaviour
             mg_Vehicles[mi_VehicleID].SetActive(true);
             mg_Vehicles[mi_VehicleID].transform.position = new Vector3(mt_StPoint.position.x, mg_Vehicles[mi_VehicleID].transform.position.y, mt_StPoint.position.z);
 
-            iTween.MoveTo(mg_Vehicles[mi_VehicleID].gameObject, iTween.Hash(
+            iTween.MoveTo(mg_Vehicles[mi_VehicleID], iTween.Hash(
                 "x", mt_ShowcasePos.position.x,
                 "z", mt_ShowcasePos.position.z,
                 "time", .75f,
@@ -412,7 +412,7 @@ public class UpgradeManager : MonoBehaviour
                 "easetype", iTween.EaseType.linear));
             if (mi_VehicleID != 0)
             {
-                iTween.MoveTo(mg_Vehicles[mi_VehicleID - 1].gameObject, iTween.Hash(
+                iTween.MoveTo(mg_Vehicles[mi_VehicleID - 1], iTween.Hash(
                     "x", mt_EndPoint.position.x,
                     "z", mt_EndPoint.position.z,
                     "time", .75f,
@@ -426,13 +426,13 @@ public class UpgradeManager : MonoBehaviour
             mg_Vehicles[mi_VehicleID].SetActive(true);
 
 
-            iTween.MoveTo(mg_Vehicles[mi_VehicleID].gameObject, iTween.Hash(
+            iTween.MoveTo(mg_Vehicles[mi_VehicleID], iTween.Hash(
                 "x", mt_ShowcasePos.position.x,
                 "z", mt_ShowcasePos.position.z,
                 "time", .75f,
                 "islocal", true,
                 "easetype", iTween.EaseType.linear));
-            iTween.MoveTo(mg_Vehicles[mi_VehicleID + 1].gameObject, iTween.Hash(
+            iTween.MoveTo(mg_Vehicles[mi_VehicleID + 1], iTween.Hash(
                 "x", mt_StPoint.position.x,
                 "z", mt_StPoint.position.z,
                 "time", .75f,
@@ -447,7 +447,7 @@ public class UpgradeManager : MonoBehaviour
                 mg_Vehicles[i].transform.position = new Vector3(mt_EndPoint.position.x, mg_Vehicles[i].transform.position.y, mt_EndPoint.position.z);
             }
             mg_Vehicles[mi_VehicleID].SetActive(true);
-            iTween.MoveTo(mg_Vehicles[mi_VehicleID].gameObject, iTween.Hash(
+            iTween.MoveTo(mg_Vehicles[mi_VehicleID], iTween.Hash(
                 "x", mt_ShowcasePos.position.x,
                 "z", mt_ShowcasePos.position.z,
                 "time", .75f,
@@ -455,7 +455,7 @@ public class UpgradeManager : MonoBehaviour
                 "easetype", iTween.EaseType.linear));
             if (mi_VehicleID != 0)
             {
-                iTween.MoveTo(mg_Vehicles[mi_VehicleID - 1].gameObject, iTween.Hash(
+                iTween.MoveTo(mg_Vehicles[mi_VehicleID - 1], iTween.Hash(
                     "x", mt_EndPoint.position.x,
                     "z", mt_EndPoint.position.z,
                     "time", .75f,

@@ -50,7 +50,6 @@ namespace UnityEngine
 			Engine.objects.Add (this);
 		}
 
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return mb_Active; } }
 
 		public void SetActive (bool value)
