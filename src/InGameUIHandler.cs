@@ -125,7 +125,7 @@ public class InGameUIHandler : MonoBehaviour
 
 	public Text txt_AirTimeVal;
 	public GameObject Airtime_val;
-	private float i_AirtimeVal = 0f;
+	private float f_AirtimeVal = 0f;
 
 	public Image _GasImg;
 	#endregion
@@ -611,7 +611,7 @@ public class InGameUIHandler : MonoBehaviour
 
         StartCoroutine(obj_LC.GetComponent<PopUpAnimationHandler>().EntryAnimation(eGameState.LevelWin));
 
-		txt_AirTimeLC.text = ""+i_AirtimeVal.ToString("00.000")+ " sec";
+		txt_AirTimeLC.text = ""+f_AirtimeVal.ToString("00.000")+ " sec";
 
 		// All counters are reset to 0 first, so no stale values show during the 0.5 s wait before
 		// the tweens start.
@@ -655,7 +655,7 @@ public class InGameUIHandler : MonoBehaviour
 
 		// One coin per hundredth of a second of air time, rounded up. For example, 2.345 s gives
 		// ceil(234.5)=235.
-		airtimeRewards = Mathf.CeilToInt (i_AirtimeVal * 100);
+		airtimeRewards = Mathf.CeilToInt (f_AirtimeVal * 100);
 		// 15 coins per point of _damageVal. For example, 12 points give 180.
 		destructionRewards = _damageVal * 15;
 		// With the numbers above: 235+500+180=915. Only the total is capped, so the three
@@ -776,7 +776,7 @@ public class InGameUIHandler : MonoBehaviour
 
 		// The failed page shows air time only. Every reward counter is left at 0 and nothing is
 		// credited.
-		txt_AirTimeLF.text = ""+i_AirtimeVal.ToString("00.000")+ " sec";
+		txt_AirTimeLF.text = ""+f_AirtimeVal.ToString("00.000")+ " sec";
 
 		ChangeAirTimeRewards_LF (0);
 		ChangeLevelRewards_LF (0);
@@ -1131,7 +1131,7 @@ public class InGameUIHandler : MonoBehaviour
 
 	public void UpdateAirTime(float val)
 	{
-		i_AirtimeVal = val;
+		f_AirtimeVal = val;
 		// Keeps the last value, which the complete and failed pages read for display and for the
 		// air-time reward.
 		txt_AirTimeVal.text = "" + val.ToString ("0.000") + " sec";
